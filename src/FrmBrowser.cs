@@ -35,8 +35,6 @@ namespace ZimbraClient.Forms
 
         public FrmBrowser(string url)
         {
-            Zimbra zimbra = new Zimbra();
-
             AutoUpdater.CheckForUpdateEvent += AutoUpdaterOnCheckForUpdateEvent;
             AutoUpdater.RunUpdateAsAdmin = false;
             this.showPopupUpdateNotification = false;
@@ -167,9 +165,6 @@ namespace ZimbraClient.Forms
         {
             if (args.IsBrowserInitialized)
             {
-                var host = this.chromeBrowser.GetBrowser().GetHost();
-                var requestContext = host.RequestContext;
-
                 bool browser_enable_spellchecking = ZimbraClient.Properties.Settings.Default.browser_enable_spellchecking;
                 var spellcheck_dictionaries = ZimbraClient.Properties.Settings.Default.spellcheck_dictionaries;
 
