@@ -165,12 +165,10 @@ namespace ZimbraClient.Forms
         {
             if (args.IsBrowserInitialized)
             {
-                bool browser_enable_spellchecking = ZimbraClient.Properties.Settings.Default.browser_enable_spellchecking;
-                var spellcheck_dictionaries = ZimbraClient.Properties.Settings.Default.spellcheck_dictionaries;
-
                 BrowserUtils.SetBrowserEnableSpellChecking(this.chromeBrowser,
-                    browser_enable_spellchecking);
-                BrowserUtils.SetSpellcheckDictionaries(this.chromeBrowser, spellcheck_dictionaries);
+                    ZimbraClient.Properties.Settings.Default.browser_enable_spellchecking);
+                BrowserUtils.SetSpellcheckDictionaries(this.chromeBrowser,
+                    ZimbraClient.Properties.Settings.Default.spellcheck_dictionaries);
 
                 this.SetTokenAsync();
             }
