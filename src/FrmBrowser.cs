@@ -77,13 +77,13 @@ namespace ZimbraClient.Forms
                         // session from earlier credentials stays active.
                         mngr.DeleteCookies(null, null);
 
-                        Zimbra Zimbra = new Zimbra();
+                        Zimbra zimbra = new Zimbra();
 
-                        Cookie cookie = await Zimbra.GetTokenAsync();
-                        mngr.SetCookie(Zimbra.ZimbraURL, cookie);
+                        Cookie cookie = await zimbra.GetTokenAsync();
+                        mngr.SetCookie(zimbra.ZimbraURL, cookie);
 
                         // Reloads the page so it is requested with the new token cookie.
-                        chromeBrowser.Load(Zimbra.ZimbraURL);
+                        chromeBrowser.Load(zimbra.ZimbraURL);
                     }
                 }
                 catch (Exception ex)
