@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using ZimbraClient;
 using ZimbraClient.BrowserHandler;
 using ZimbraClient.Utils;
 
@@ -53,7 +52,7 @@ namespace ZimbraClient.Forms
 
             // The tray icon is taken from the running executable's file.
             this.notifyIcon.Icon = Icon.ExtractAssociatedIcon(
-                System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, System.AppDomain.CurrentDomain.FriendlyName));
+                System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.FriendlyName));
         }
 
         /// <summary>
@@ -302,7 +301,7 @@ namespace ZimbraClient.Forms
             // Errors of these three types are treated as access problems that the user can correct
             // in settings.
             if (ex is UnauthorizedAccessException || ex is System.Net.WebException ||
-                ex is ZimbraClient.Utils.ZimbraResponseException)
+                ex is ZimbraResponseException)
             {
                 log.Error("", ex);
                 MessageBox.Show("Errore durante l'accesso al server. Controlla le impostazioni",
