@@ -188,7 +188,7 @@ namespace ZimbraClient.Forms
                 return;
 
             Dictionary<string, JObject> responseIds = new Dictionary<string, JObject>();
-            HashSet<string> newKnownId = new HashSet<string>();
+            HashSet<string> newKnownIds = new HashSet<string>();
 
             Zimbra zimbra = new Zimbra();
             string result = await zimbra.GetMessagesAsync();
@@ -208,7 +208,7 @@ namespace ZimbraClient.Forms
                     {
                         // Add throws if one response repeats an id.
                         responseIds.Add(idObj.ToString(), m);
-                        newKnownId.Add(idObj.ToString());
+                        newKnownIds.Add(idObj.ToString());
                     }
                 }
             }
@@ -256,7 +256,7 @@ namespace ZimbraClient.Forms
             // The known set is replaced by the ids in this response rather than added to, so an id
             // missing from one poll is treated as new if it comes back.
             this.knownIds.Clear();
-            this.knownIds.UnionWith(newKnownId);
+            this.knownIds.UnionWith(newKnownIds);
 
             this.firstRun = false;
         }
